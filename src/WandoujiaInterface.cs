@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no members; nothing here can be called.
+/// </summary>
+public class WandoujiaInterface
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty; declares no user types.
+/// </summary>
+public class uScriptUserTypes
+{
+}
