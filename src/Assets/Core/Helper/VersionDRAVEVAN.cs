@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using Assets.Core.DataManager;
-using Assets.GameLogic.GameModules.AccountModule;
-using Assets.GameLogic.GameModules.CampaignModule;
 
 namespace Assets.Core.Helper
 {

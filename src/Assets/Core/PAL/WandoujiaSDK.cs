@@ -1,0 +1,7 @@
+namespace Assets.Core.PAL
+{
+    // Wandoujia 登录适配器：登录回包（uid、session、nickName）与登出同小米
+    public class WandoujiaSDK : XiaoMiSDK
+    {
+    }
+}
