@@ -78,6 +78,7 @@ namespace UnityEngine
 
         public static void Broadcast(string message, object arg)
         {
+            Debug.Log("[Engine] " + message + "(" + arg + ")");
             foreach (var g in objects.ToArray()) if (!g.destroyed) Message(g, message, true, arg, false);
         }
 
@@ -106,6 +107,7 @@ namespace UnityEngine
             pendingLevel = null;
             foreach (var g in objects.ToArray()) if (g.transform.parentT is null) Kill(g);
             levelName = name;
+            Debug.Log("[Engine] load level " + name);
             scenes[name]();
         }
 

@@ -24,7 +24,11 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.Doom(obj, t); }
-        public static void DestroyImmediate(Object obj) => Engine.Kill(obj);
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj is GameObject g && g && g.transform.parentT is null) Debug.Log("[Engine] destroy " + g.name);
+            Engine.Kill(obj);
+        }
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type) => Engine.objects

@@ -65,13 +65,14 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetInt(string key, int value) => Values[key] = value;
+        public static void SetInt(string key, int value) { Debug.Log("[Engine] PlayerPrefs " + key + " = " + value); Values[key] = value; }
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value ?? "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void Save()
         {
             var v = Values;
+            Debug.Log("[Engine] PlayerPrefs saved to " + file);
             File.WriteAllLines(file, v.Select(kv => (kv.Value is int ? "i\t" : "s\t") + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(kv.Value.ToString())));
         }
 

@@ -19,6 +19,7 @@ namespace Assets.Core
         {
             _cache.Clear();
             _stack.Clear();
+            Debug.Log("StateManager initialized");
         }
 
         public void Update()
@@ -42,6 +43,7 @@ namespace Assets.Core
             if (!_cache.ContainsKey(name))
             {
                 _cache[name] = CreateState(name);
+                Debug.Log("StateManager cached " + StatesRoot + "." + name);
             }
         }
 
