@@ -68,13 +68,16 @@ public class LoginUI : MonoBehaviour
 		}
 	}
 
-	// 平台账号登录后用它登录游戏，再选服务器
+	// 平台账号登录后用它登录游戏，再选服务器；小米类适配器先回复登录再换当前账号，所以按平台账号名取账号并设为当前
 	private void OnSDKLogin(bool success, string msg)
 	{
 		if (success)
 		{
-			GameAccount account = GameOnlineManager.Instance.AccountManager.CurrentAccount;
-			PlatformAbstractLayer.Instance.SDK.LoginGameAccount(ref account);
+			SDKInterface sdk = PlatformAbstractLayer.Instance.SDK;
+			GameAccount account = GameOnlineManager.Instance.AccountManager.GetAccountByName(sdk.GetUIN()) ?? new GameAccount();
+			sdk.GetGameAccount(ref account);
+			sdk.LoginGameAccount(ref account);
+			GameOnlineManager.Instance.AccountManager.CurrentAccount = account;
 			Debug.Log("LoginUI game account " + account.AccountName + " ticket " + account.Ticket);
 			SetUIState(LoginUIState.ServerList);
 		}
