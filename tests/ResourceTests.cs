@@ -40,6 +40,7 @@ public class ResourceTests : IDisposable
     {
         Engine.Quit();
         Engine.ResourcesRoot = Shipped;
+        Directory.Delete(_root, true);
     }
 
     static AudioManager Manager(GameObject host = null) => TestScene.Add<AudioManager>("AudioManager", a => a.audioHostPrefab = host);

@@ -68,6 +68,7 @@ public class UpdateTests : IDisposable
         Engine.Quit();
         Engine.PersistentDataPath = DefaultData;
         UrlMgr.strServerUrl = null;
+        if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
     }
 
     [Fact]
