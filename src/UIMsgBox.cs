@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 通用消息框：最多三个按钮，结果交给 Show 时传入的回调。
+/// 通用消息框：一个或两个按钮，结果交给 Show 时传入的回调。
 /// </summary>
 public class UIMsgBox : MonoBehaviour
 {
@@ -23,8 +23,7 @@ public class UIMsgBox : MonoBehaviour
 	public enum ButtonType
 	{
 		OK,
-		YESNO,
-		YESNOCANCEL
+		YESNO
 	}
 
 	public struct Result
@@ -36,7 +35,7 @@ public class UIMsgBox : MonoBehaviour
 	public delegate void OnMsgBoxResult(Result result);
 
 	public UILabel MsgLabel;
-	public UILabel[] ButtonLabels;		// 三个按钮上的文字
+	public UILabel[] ButtonLabels;		// 按钮上的文字
 
 	private OnMsgBoxResult _callback;
 	private object _customData;
@@ -71,11 +70,6 @@ public class UIMsgBox : MonoBehaviour
 	private void OnButton2Click()
 	{
 		SendResult(ResultID.NO);
-	}
-
-	private void OnButton3Click()
-	{
-		SendResult(ResultID.CANCEL);
 	}
 
 	// 先关闭再回调，回调里可以再次打开消息框
