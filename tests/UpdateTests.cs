@@ -11,7 +11,7 @@ using Xunit;
 
 public class UpdateTests : IDisposable
 {
-    static readonly string DefaultData = Engine.PersistentDataPath;
+    readonly string _defaultData = Engine.PersistentDataPath;
     readonly string _dir = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N"));
     readonly List<GameDataFetchState> _results = new List<GameDataFetchState>();
     BundleOnlineLoader _loader;
@@ -66,7 +66,7 @@ public class UpdateTests : IDisposable
     public void Dispose()
     {
         Engine.Quit();
-        Engine.PersistentDataPath = DefaultData;
+        Engine.PersistentDataPath = _defaultData;
         UrlMgr.strServerUrl = null;
         if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
     }
