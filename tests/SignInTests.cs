@@ -154,7 +154,7 @@ public class SignInTests : IDisposable
             var r = Receiver(type);
             foreach (string uid in new[] { "a", "b" })
             {
-                Engine.Frame(1f);
+                Engine.Frame(1.5f);
                 string info = "uid=" + uid + "&session=s&nickName=n";
                 r.SendMessage(login, sdk is Nd91SDK ? "redefineRes=" + Uri.EscapeDataString(info) : info);
                 Assert.Equal((uid, 10), (Current.AccountName, Current.nType));
