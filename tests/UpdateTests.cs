@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using Assets.Core;
 using Assets.Core.Helper;
 using Assets.Core.ResMgr;
 using Assets.GameLogic.GameModules.PackModule;
@@ -129,6 +132,47 @@ public class UpdateTests : IDisposable
         UrlMgr.Instance.strDynData = "1";
         _loader.FetchGameData();
         Assert.Equal(new[] { GameDataFetchState.GDS_OK, GameDataFetchState.GDS_OK }, _results);
+    }
+
+    [Fact]
+    public void PreloadReadsTheDynDataSwitchBeforeEachFetch()
+    {
+        Layout("ver=1.0.0.11.0&dyndata=0", 2, "1\t新铜钱袋\n");
+        StateManager.Instance.StatesRoot = "Assets.GameLogic.GameStates";
+        string Preload() => string.Join(",", Regex.Matches(TestScene.Log(() =>
+        {
+            StateManager.Instance.ChangeState("PreloadState");
+            Engine.RunFrames(5, 0.1f);
+        }), @"game data (\w+)").Select(m => m.Groups[1].Value));
+
+        Assert.Equal("GDS_OK", Preload());
+        Assert.Equal("本地铜钱袋", PackObjManager.Instance.GetItemData(1).name);
+        Write(Server, "version.txt", "ver=1.0.0.11.0&dyndata=1");
+        Assert.Equal("GDS_DOWNLOADING,GDS_OK", Preload());
+        Assert.Equal("新铜钱袋", PackObjManager.Instance.GetItemData(1).name);
+        StateManager.Instance.PopAllState();
+    }
+
+    [Fact]
+    public void QueueDownloadsFromTheFrontAndPassesOverAMissingBundle()
+    {
+        Layout("ver=1.0.0.10.0", 1, null, false);
+        Zip(Path.Combine(Server, "maps.zip"), "1\t地图\n");
+        Zip(Path.Combine(Server, "heroes.zip"), "1\t英雄\n");
+        ResBundle Online(string name) => new ResBundle(new SBundleVersion { bundleName = name }, false, null);
+        ResBundle maps = Online("maps"), absent = Online("absent"), heroes = Online("heroes");
+        Queue queue = new Queue();
+        queue.AddRes2Load(maps);
+        queue.Init(new List<ResBundle> { absent, heroes });
+
+        Engine.RunFrames(1, 0.1f);
+        Assert.Same(maps, ResourceMgr.Instance._ResName2Bundle["Data/ItemData"]);
+        Assert.Equal(new[] { absent, heroes }, queue.List);
+        queue.DownloadFirst(heroes);
+        Engine.RunFrames(3, 0.1f);
+        Assert.Empty(queue.List);
+        Assert.False(absent.OK);
+        Assert.Equal("1\t英雄\n", (ResourceMgr.Load("Data/ItemData") as TextAsset).text);
     }
 
     class Queue : LoadMgr

@@ -66,8 +66,17 @@ namespace Assets.Core.ResMgr
 
         IEnumerator DownloadTask()
         {
-            // The task yields once and does nothing else.
-            yield return 0;
+            // One bundle at a time from the front; a bundle that fails is dropped like one that loads.
+            while (_loadList.Count > 0)
+            {
+                ResBundle bundle = _loadList[0];
+                IEnumerator eLoadFun = bundle.LoadBundle(true);
+                while (eLoadFun.MoveNext())
+                {
+                    yield return eLoadFun.Current;
+                }
+                _loadList.Remove(bundle);
+            }
         }
 
         public void DownloadFirst(ResBundle bundle)
