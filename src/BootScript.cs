@@ -39,6 +39,11 @@ public class BootScript : MonoBehaviour {
 			// then fails when it reads gameObject from them.
 			this._uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
 			this._resMgr = FindObjectOfType(typeof(ResourceMgr)) as ResourceMgr;
+			// 切换场景时保留启动对象
+			DontDestroyOnLoad(gameObject);
+			DontDestroyOnLoad(this._audioManager);
+			DontDestroyOnLoad(this._uiRoot);
+			DontDestroyOnLoad(this._resMgr);
 		}
 		catch (GameException ex)
 		{

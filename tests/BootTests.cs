@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Assets.Core;
+using Assets.GameLogic.GameModules.Worldmap;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,33 @@ public class BootTests : IDisposable
         Assert.True(audio == null);
         Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(UIRoot)));
         Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(ResourceMgr)));
+    }
+
+    [Fact]
+    public void SceneChangeKeepsTheBootObjects()
+    {
+        GameObject panel = null, old = null;
+        Engine.RegisterScene("BootScene", () =>
+        {
+            BuildBootScene();
+            old = new GameObject("Terrain");
+            panel = new GameObject("Panel");
+            SceneLoading loading = TestScene.Add<SceneLoading>("SceneLoading", s => s.Panel = panel);
+            loading.transform.parent = ((UIRoot)UnityEngine.Object.FindObjectOfType(typeof(UIRoot))).transform;
+            panel.transform.parent = loading.transform;
+        });
+        Engine.RegisterScene("MainCity", () => new GameObject("MainCity"));
+        Application.LoadLevel("BootScene");
+        Engine.RunFrames(2, 0.05f);
+
+        WorldmapModule.Instance.WarpMainCity();
+        Assert.True(panel.activeSelf);
+        string log = TestScene.Log(() => Engine.RunFrames(2, 0.05f));
+        Assert.Matches("Scene loaded: MainCity\\s+PreloadState update", log);
+        Assert.False(panel.activeSelf);
+        Assert.True(old == null);
+        foreach (Type type in new[] { typeof(BootScript), typeof(AudioManager), typeof(UIRoot), typeof(ResourceMgr) })
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType(type));
     }
 
     [Fact]

@@ -105,7 +105,7 @@ namespace UnityEngine
             if (pendingLevel == null) return;
             var name = pendingLevel;
             pendingLevel = null;
-            foreach (var g in objects.ToArray()) if (g.transform.parentT is null) Kill(g);
+            foreach (var g in objects.ToArray()) if (g.transform.parentT is null && !g.kept) Kill(g);
             levelName = name;
             Debug.Log("[Engine] load level " + name);
             scenes[name]();

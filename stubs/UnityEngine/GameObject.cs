@@ -19,6 +19,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> comps = new();
         internal readonly bool asset; // a loaded prefab: outside the scene, never awakened or updated
+        internal bool kept; // DontDestroyOnLoad: a loaded level leaves it in place
 
         public GameObject(string name = "New Game Object") : this(name, false) { }
         internal GameObject(string name, bool asset)

@@ -30,6 +30,11 @@ namespace UnityEngine
             Engine.Kill(obj);
         }
 
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if ((target is Component c ? c.gameObject : target) is GameObject g && g) g.kept = true;
+        }
+
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type) => Engine.objects
             .Where(g => !g.destroyed && g.activeInHierarchy)
