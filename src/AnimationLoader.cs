@@ -85,7 +85,10 @@ public class AnimationLoader : MonoBehaviour
 					
 					AnimationClip obj = ResourceMgr.Load(this.ani[i].strResPath) as AnimationClip;
 
-					this.gameObject.animation.AddClip(obj, this.ani[i].strAniName);
+					if (obj != null)
+					{
+						this.gameObject.animation.AddClip(obj, this.ani[i].strAniName);
+					}
 				}
 			}
 		}
@@ -112,10 +115,13 @@ public class AnimationLoader : MonoBehaviour
 						return;
 					}
 					
-					// A failed load yields a null clip, which is still passed to AddClip.
+					// A failed load yields a null clip, which is not added.
 					AnimationClip obj = ResourceMgr.Load(resPath) as AnimationClip;
 
-					this.gameObject.animation.AddClip(obj, aniName);
+					if (obj != null)
+					{
+						this.gameObject.animation.AddClip(obj, aniName);
+					}
 				}
 				
 			}

@@ -17,6 +17,7 @@ public class AudioControl : MonoBehaviour
 	private AudioSource _source = null;													// 音源
 	private float _startTime = 0.0f;													// 播放时间
 	private float _stopTime = 0.0f;														// 停止时间
+	private float _volume = 1.0f;														// 播放音量
 	
 	public AudioSource Source{get{return this._source;}}
 	
@@ -27,13 +28,15 @@ public class AudioControl : MonoBehaviour
 	
 	void Start()
 	{
+		// The volume set before the first frame scales the fade curves.
+		this._volume = this._source.volume;
 		if (this._source.clip != null)
 		{
 			if (!repeatable)
 			{
-				// The extra half second lets the clip finish before Terminate removes it from the
-				// manager.
-				Invoke("Terminate", this._source.clip.length + 0.5f);							// 定时销毁
+				// The timer counts from the delayed start; the extra half second lets the clip finish
+				// before Terminate removes it from the manager.
+				Invoke("Terminate", this._startTime - Time.realtimeSinceStartup + this._source.clip.length + 0.5f);	// 定时销毁
 			}
 			else
 			{
@@ -59,13 +62,13 @@ public class AudioControl : MonoBehaviour
 			// after Stop clears it.
 			if (this._startTime != 0.0f)
 			{
-				// The curve is read in real seconds since play, e.g. 0.5 s into the default linear
-				// fade in gives volume 0.5.
-				this._source.volume = fadeIn.Evaluate(Time.realtimeSinceStartup - this._startTime);
+				// The curve is read in real seconds since play and scales the set volume, e.g. 0.5 s
+				// into the default linear fade in gives half of it.
+				this._source.volume = fadeIn.Evaluate(Time.realtimeSinceStartup - this._startTime) * this._volume;
 			}
 			else if (this._stopTime != 0.0f)
 			{
-				this._source.volume = fadeOut.Evaluate(Time.realtimeSinceStartup - this._stopTime);
+				this._source.volume = fadeOut.Evaluate(Time.realtimeSinceStartup - this._stopTime) * this._volume;
 			}
 		}
 	}

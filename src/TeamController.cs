@@ -69,9 +69,13 @@ public class TeamController : MonoBehaviour
     {
         if (_timeToStop > 0f)
         {
-            // Subtracts Time.deltaTime inside FixedUpdate, so the step is the fixed timestep. The
-            // last step usually overshoots below zero instead of landing on zero.
+            // Subtracts Time.deltaTime inside FixedUpdate, so the step is the fixed timestep. A last
+            // step that lands on zero stops at once; one that overshoots stops on the next step.
             _timeToStop -= Time.deltaTime;
+            if (_timeToStop == 0f)
+            {
+                StopRolling();
+            }
         }
         else if (_timeToStop < 0f)
         {

@@ -56,9 +56,12 @@ public class TraverseEvent : MonoBehaviour
                 _widgetAnimation = model.GetComponentInChildren<Animation>();
             }
             // Clears autoplay and the default clip so no animation runs until DoAction or Begin
-            // picks a state explicitly.
-            _widgetAnimation.playAutomatically = false;
-            _widgetAnimation.clip = null;
+            // picks a state explicitly. A model without an Animation keeps none.
+            if (_widgetAnimation != null)
+            {
+                _widgetAnimation.playAutomatically = false;
+                _widgetAnimation.clip = null;
+            }
             // Only the widget's model visibility follows show. The gizmo is always deactivated
             // below and must be activated elsewhere.
             model.gameObject.SetActive(show);
@@ -83,11 +86,14 @@ public class TraverseEvent : MonoBehaviour
                     {
                         Animation[] anims = model.GetComponentsInChildren<Animation>(true);
                         // When the model has no Animation of its own, the first child Animation is
-                        // used, including inactive ones. An empty result throws here.
-                        _gizmoAnimation = anims[0];
+                        // used, including inactive ones; with none the gizmo keeps no Animation.
+                        _gizmoAnimation = anims.Length > 0 ? anims[0] : null;
                     }
-                    _gizmoAnimation.playAutomatically = false;
-                    _gizmoAnimation.clip = null;
+                    if (_gizmoAnimation != null)
+                    {
+                        _gizmoAnimation.playAutomatically = false;
+                        _gizmoAnimation.clip = null;
+                    }
 
                     // 移除影子
                     WidgetShadow shadow = model.GetComponentInChildren<WidgetShadow>();

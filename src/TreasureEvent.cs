@@ -298,10 +298,13 @@ public class TreasureEvent : TraverseEvent
         // forced.
         yield return new WaitForSeconds(0.1f);
 
-        if (showOpen)
+        if (showOpen && _widgetAnimation != null)
         {
             _widgetAnimation[activateAnimName].enabled  = true;
             _widgetAnimation[activateAnimName].normalizedTime = 1f;
+        }
+        if (showOpen && _gizmoAnimation != null)
+        {
             _gizmoAnimation[activateAnimName].enabled   = true;
             _gizmoAnimation[activateAnimName].normalizedTime = 1f;
         }

@@ -93,6 +93,9 @@ public class UIImageMsgBox : MonoBehaviour
 		// text and sprites are set.
 		Show(true);
 		_currentReward = reward;
+		// Recharge swaps the coin icon; every other type shows the one the box came with.
+		_defaultCoin = _defaultCoin ?? CoinIcon.spriteName;
+		CoinIcon.spriteName = _defaultCoin;
 		if(reward.Type == BenefitModule.RewardType.Salary)
 		{
 			MsgLabel.text = Localization.GetString("signin_salarymsg");
@@ -176,6 +179,7 @@ public class UIImageMsgBox : MonoBehaviour
 
 	string _defaultYes;
 	string _defaultNO;
+	string _defaultCoin;
 	
 	private void OnButton1Click()
 	{

@@ -107,12 +107,20 @@ public class ResourceTests : IDisposable
         Engine.RunFrames(10, 0.02f);
         Assert.True(effect == null);
 
-        manager.PlayMusic("B");
+        manager.PlayMusic("B", 0f, 0.5f);
         Engine.RunFrames(25, 0.02f);
         Assert.Equal(0.5f, first.Source.volume, 2);
         Assert.True(manager.transform.Find("B").GetComponent<AudioControl>().Source.isPlaying);
         Engine.RunFrames(30, 0.02f);
         Assert.True(first == null);
+        Assert.Equal(0.5f, manager.transform.Find("B").GetComponent<AudioControl>().Source.volume);
+
+        // A delayed effect lives for its delay, its clip and the half second.
+        AudioControl late = manager.PlayEffect(Resources.Load("Audio/Effect/E19") as AudioClip, 2f);
+        Engine.RunFrames(125, 0.02f);
+        Assert.True(late.Source.isPlaying);
+        Engine.RunFrames(30, 0.02f);
+        Assert.True(late == null);
 
         // A host with an interval plays its clip again after the clip length plus the interval.
         AudioControl host = new GameObject("Host").AddComponent<AudioControl>();

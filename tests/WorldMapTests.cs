@@ -166,19 +166,21 @@ public class WorldMapTests : IDisposable
         (m.WaitBlock = Child("WaitBlock")).SetActive(false);
     });
 
-    static TreasureEvent Chest(LinkEvent ev, out Transform gizmo)
+    // bare: models of their own with no Animation, placed before InitEvent, which hides them.
+    static TreasureEvent Chest(LinkEvent ev, out Transform gizmo, bool bare = false)
     {
         var g = gizmo = Child("Gizmo").transform;
-        Child("Root", g);
+        var root = Child("Root", g);
         var chest = TestScene.Add<TreasureEvent>("Chest", c =>
         {
+            if (bare) { Child("Appearance", c); Child("Appearance", root.transform); }
             c.gameObject.AddComponent<BoxCollider>();
             c.effect = Child("Fx");
             c.battleEffect = Child("BattleFx");
             c.Event = ev;
             c.Gizmo = g.gameObject;
         });
-        chest.InitEvent(true);
+        chest.InitEvent(!bare);
         return chest;
     }
 
@@ -265,6 +267,10 @@ public class WorldMapTests : IDisposable
         won.Activate();
         Run(110);
         Assert.False(opened[0].IsPlaying("enable") || ui.WaitBlock.activeSelf);
+
+        var bare = Chest(new LinkEvent { BindId = 1, Param0 = 1 }, out _, true);
+        Assert.DoesNotContain("Exception", TestScene.Log(() => Run(6)));
+        Assert.False(bare.transform.Find("Appearance").gameObject.activeSelf || bare.collider.enabled);
 
         var chest = Chest(new LinkEvent { BindId = 1 }, out _);
         chest.Activate();
