@@ -5,9 +5,8 @@ public class FirstScene : MonoBehaviour
 {	
 	void Awake()
     {
-		// Minus one matches SleepTimeout.NeverSleep, so the screen stays awake while the boot
-		// scene loads.
-		Screen.sleepTimeout = -1;
+		// The screen stays awake while the boot scene loads.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Debug.Log("awake");
 		Debug.Log("before bootscene");
 		Application.LoadLevel("BootScene");

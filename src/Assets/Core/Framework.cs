@@ -18,7 +18,7 @@ namespace Assets.Core
         public void Initialize()
         {
             // 约定的参数
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			// Allowing landscape rotation before setting the orientation and then turning it off
 			// locks the screen in LandscapeLeft.
 			Screen.autorotateToLandscapeLeft = true;
