@@ -46,7 +46,7 @@ public class TreasureEvent : TraverseEvent
             collider.enabled = false;
 
             // 等待服务器回包
-            UIMsgCenter.WaitForNetMsg(13019, 2f, 60f);
+            UIMsgCenter.WaitForNetMsg(CMD_MAPEVENT_RESULTSC.ID, 2f, 60f);
         }
     }
 
@@ -79,33 +79,33 @@ public class TreasureEvent : TraverseEvent
             // 物品被动结果
             if (treasureResult.m_wBaseID0 != 0 && treasureResult.m_bCount0 != 0)
             {
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName((ushort)treasureResult.m_wBaseID0), treasureResult.m_bCount0);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName(treasureResult.m_wBaseID0), treasureResult.m_bCount0);
                 UIMsgCenter.SystemNotify(passiveResult);
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName((ushort)treasureResult.m_wBaseID0), treasureResult.m_bCount0);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName(treasureResult.m_wBaseID0), treasureResult.m_bCount0);
                 UIMsgCenter.Notify(passiveResult);
             }
 
             if (treasureResult.m_wBaseID1 != 0 && treasureResult.m_bCount1 != 0)
             {
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName((ushort)treasureResult.m_wBaseID1), treasureResult.m_bCount1);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName(treasureResult.m_wBaseID1), treasureResult.m_bCount1);
                 UIMsgCenter.SystemNotify(passiveResult);
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName((ushort)treasureResult.m_wBaseID1), treasureResult.m_bCount1);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName(treasureResult.m_wBaseID1), treasureResult.m_bCount1);
                 UIMsgCenter.Notify(passiveResult);
             }
 
             if (treasureResult.m_wBaseID2 != 0 && treasureResult.m_bCount2 != 0)
             {
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName((ushort)treasureResult.m_wBaseID2), treasureResult.m_bCount2);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName(treasureResult.m_wBaseID2), treasureResult.m_bCount2);
                 UIMsgCenter.SystemNotify(passiveResult);
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName((ushort)treasureResult.m_wBaseID2), treasureResult.m_bCount2);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName(treasureResult.m_wBaseID2), treasureResult.m_bCount2);
                 UIMsgCenter.Notify(passiveResult);
             }
 
             if (treasureResult.m_wBaseID3 != 0 && treasureResult.m_bCount3 != 0)
             {
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName((ushort)treasureResult.m_wBaseID3), treasureResult.m_bCount3);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_c"), GetItemName(treasureResult.m_wBaseID3), treasureResult.m_bCount3);
                 UIMsgCenter.SystemNotify(passiveResult);
-                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName((ushort)treasureResult.m_wBaseID3), treasureResult.m_bCount3);
+                passiveResult = string.Format(Localization.GetString("event_treasure_item_n"), GetItemName(treasureResult.m_wBaseID3), treasureResult.m_bCount3);
                 UIMsgCenter.Notify(passiveResult);
             }
 
@@ -360,11 +360,11 @@ public class TreasureEvent : TraverseEvent
     }
 
     /// <summary>
-    /// Result 0 leaves the current state and warps to the main city.
+    /// YES leaves the current state and warps to the main city.
     /// </summary>
     private void OnWarpMainCity(UIMsgBox.Result result)
     {
-        if (result.ResultID == 0)
+        if (result.ResultID == UIMsgBox.ResultID.YES)
         {
             Assets.Core.StateManager.Instance.PopState();
             Module<WorldmapModule>.Instance.WarpMainCity();

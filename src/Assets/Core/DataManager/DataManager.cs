@@ -56,7 +56,7 @@ namespace Assets.Core.DataManager
 			// The key is boxed as a short, so it only matches tables whose Key() returns a short;
 			// an int key with the same value does not match.
 			if (this.Data.ContainsKey(key))
-				return (DataBase)this.Data[key];
+				return this.Data[key];
 			return null;
 		}
 
