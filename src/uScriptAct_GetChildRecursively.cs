@@ -45,8 +45,7 @@ public class uScriptAct_GetChildRecursively : uScriptLogic
 	{
 		get
 		{
-			bool @bool = true;
-			return this.succss == @bool;
+			return this.succss;
 		}
 	}
 
