@@ -109,7 +109,7 @@ public class UIImageMsgBox : MonoBehaviour
 			if(teach.Prompt == PromptType._salary)
 			{
 				Module<TeachingManager>.Instance.showHorizonPrompt(BtnYes, 150, showMode._right);
-				teach.setHorizonText( Localization.GetString(("teach_signin_getsalary")));
+				teach.setHorizonText( Localization.GetString("teach_signin_getsalary"));
 			}
 
 		}
@@ -131,12 +131,12 @@ public class UIImageMsgBox : MonoBehaviour
 				if(reward.CurrentTimes == max)
 				{
 					Module<TeachingManager>.Instance.showHorizonPrompt(BtnYes, 150, showMode._right);
-					teach.setHorizonText( Localization.GetString(("teach_signin_getwelfare")));
+					teach.setHorizonText( Localization.GetString("teach_signin_getwelfare"));
 				}
 				else
 				{
 					Module<TeachingManager>.Instance.showHorizonPrompt(BtnClose, 120, showMode._right);
-					teach.setHorizonText( Localization.GetString(("teach_close")));
+					teach.setHorizonText( Localization.GetString("teach_close"));
 				}
 			}
 		}
@@ -195,7 +195,7 @@ public class UIImageMsgBox : MonoBehaviour
 			if(teach.Prompt == PromptType._salary)
 			{
 				Module<TeachingManager>.Instance.showHorizonPrompt(UIClose, 120, showMode._left);
-				teach.setHorizonText( Localization.GetString(("teach_close")));
+				teach.setHorizonText( Localization.GetString("teach_close"));
 			}
 
 			Show(false);
@@ -209,7 +209,7 @@ public class UIImageMsgBox : MonoBehaviour
 		if(teach.Prompt == PromptType._welfare)
 		{
 			Module<TeachingManager>.Instance.showHorizonPrompt(UIClose, 120, showMode._left);
-			teach.setHorizonText( Localization.GetString(("teach_close")));
+			teach.setHorizonText( Localization.GetString("teach_close"));
 		}
 
 		Show(false);
