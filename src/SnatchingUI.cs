@@ -162,7 +162,6 @@ public class SnatchingUI : MonoBehaviour
 	{
 		uint max = Module<SnatchingManager>.Instance.MaxSnatchingTimes;
 		uint cur = Module<SnatchingManager>.Instance.SnatchedTimes;
-		uint recover = Module<SnatchingManager>.Instance.RecoverTime;
 		
 		string times = string.Format(Localization.GetString("snatch_attackTimes"), cur + "/" + max);
 		SnatchingTimes.text = times;

@@ -285,10 +285,10 @@ public class TeamController : MonoBehaviour
             int count = obj.transform.childCount;
             if (count > 0)
             {
-                Transform tef = obj.transform.GetChild(0);
-                if (tef != null)
+                Transform child = obj.transform.GetChild(0);
+                if (child != null)
                 {
-                    Player player = tef.gameObject.GetComponent<Player>();
+                    Player player = child.gameObject.GetComponent<Player>();
                     if (player != null)
                     {
                         player.RemoveFromScene();
@@ -296,7 +296,7 @@ public class TeamController : MonoBehaviour
                         _playerAnimations.Remove(obj);
                     }
 
-                    Pet pet = tef.gameObject.GetComponent<Pet>();
+                    Pet pet = child.gameObject.GetComponent<Pet>();
                     if (pet != null)
                     {
                         pet.RemoveFromScene();
@@ -415,7 +415,6 @@ public class TeamController : MonoBehaviour
         // is not placed here.
         if (reason == MiracleChangeReason.Show)
         {
-            GameObject master = Module<CharacterManager>.Instance.Master;
             MiraclePetMgr miraclePetMgr = Module<MiracleMgr>.Instance.PetMgr;
             if (miraclePetMgr.CurrentPet != null && !_petShown)
             {
