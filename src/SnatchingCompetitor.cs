@@ -75,7 +75,7 @@ public class SnatchingCompetitor : MonoBehaviour
 		if(Module<SnatchingManager>.Instance.CanSnatch())
 		{
 			DiamondType type = Module<SnatchingManager>.Instance.CurDiamType;
-			Module<SnatchingManager>.Instance.RequestFighting(_isFakePlayer, ((int)_roleID), false, type);
+			Module<SnatchingManager>.Instance.RequestFighting(_isFakePlayer, (int)_roleID, false, type);
 			// The enemy name is stored after the request, taken from the label text shown in the
 			// row.
 			Module<SnatchingManager>.Instance.TmpEnemyName = Name.text;

@@ -130,8 +130,7 @@ namespace Assets.Core.PAL
 
             if (GameOnlineManager.Instance != null)
             {
-                string UserName = string.Empty;
-                UserName = _uid;
+                string UserName = _uid;
                 var ac = GameOnlineManager.Instance.AccountManager.GetAccountByName(UserName);
                 if (ac == null)
                 {
